@@ -98,10 +98,10 @@ namespace Galmenia.Net.Dict
 			this.connection.Close();
 		}
 
-		private string Send( string command, string status )
+		private void Send( string command, string status )
 		{
 			this.writer.WriteLine( command );
-			return this.Expect( status );
+			this.Expect( status );
 		}
 
 		// Reads a status line and returns it when its code is one of those given.
