@@ -193,7 +193,8 @@ namespace DictDemo
 
 			foreach( string key in databases.Keys )
 			{
-				this.listDatabases.Items.Add( key );
+				if( !this.listDatabases.Items.Contains( key ) )
+					this.listDatabases.Items.Add( key );
 				results += key + ": " + databases[key] + "\r\n";
 			}
 
@@ -222,7 +223,7 @@ namespace DictDemo
 			
 			System.Collections.Hashtable ht;
 
-			if("match" == this.cmbAction.SelectedItem.ToString())
+			if("match" == this.cmbAction.Text)
 			{
 				try
 				{
@@ -232,6 +233,7 @@ namespace DictDemo
 				catch(DictNoResultException)
 				{
 					this.txtOutput.Text = "No matches found.\r\n";
+					this.client.Quit();
 					return;
 				}
 			}
@@ -244,6 +246,7 @@ namespace DictDemo
 				catch(DictNoResultException)
 				{
 					this.txtOutput.Text = "No definitions found.\r\n";
+					this.client.Quit();
 					return;
 				}
 			}
@@ -259,7 +262,7 @@ namespace DictDemo
 
 		private void DictDemoForm_Load(object sender, System.EventArgs e)
 		{
-			// Preselects "define" so that SelectedItem is never null when Go reads it.
+			// Preselects "define" as the action that Go runs.
 			this.cmbAction.SelectedIndex = 0;
 		}
 

@@ -74,7 +74,14 @@ namespace DictDemo.Tests
 		{
 			string output;
 			using( DictDemoForm form = ShowForm( "devil" ) )
+			{
 				output = Go( form, "define", "cat" );
+				// Typing into the box leaves no item picked; an action that names none looks the word up too.
+				( (ComboBox)form.Controls["cmbAction"] ).SelectedIndex = -1;
+				form.Controls["cmbAction"].Text = "look up";
+				( (Button)form.Controls["butGo"] ).PerformClick();
+				Assert.Equal( output, form.Controls["txtOutput"].Text );
+			}
 			Assert.StartsWith( "The Devil's Dictionary (1881-1906)\r\nCAT, n.  A soft, indestructible automaton", output );
 			Assert.Contains( "to be\r\nkicked", output );
 		}
